@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LastPassenger : MonoBehaviour
+{
+    public bool isSit;
+}
