@@ -243,7 +243,8 @@ public class Purchase : MonoBehaviour
 	public void ItemShow()
 	{
 		PlaySound();
-		// Uses the currency cached at the last Start, Next, Prev or Buy. Index 0 opens nothing.
+		// Reads the current currency, so a rewarded video's reward counts. Index 0 opens nothing.
+		ScoreLevels = PlayerData.GetCurrency();
 		if (ScoreLevels >= PlayerPrice[PlayerIndex] && PlayerIndex > 0)
 		{
 			BuyCanvas.SetActive(true);
