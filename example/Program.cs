@@ -89,13 +89,13 @@ public static class Program
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).DefaultIfEmpty("").ToArray();
             float number = words.Length > 1 ? float.Parse(words[1]) : 0;
             var scripts = MonoBehaviour.FindObjectsOfType(typeof(MonoBehaviour));
-            // A public method of a script, called as a UI Button's On Click calls it.
-            var click = scripts.Select(s => (s, m: s.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)))
-                .FirstOrDefault(c => c.m?.GetParameters().Length == words.Length - 1);
             if (words[0] == "wait") Engine.Play(number);
             else if (words[0] == "speed" && scripts.OfType<RCC_CarControllerV3>().FirstOrDefault() is RCC_CarControllerV3 bus) bus.speed = number;
             else if (words[0] == "sit" && scripts.OfType<LastPassenger>().FirstOrDefault() is LastPassenger passenger) passenger.isSit = true;
-            else if (click.m != null) click.m.Invoke(click.s, words.Skip(1).Select(w => (object)int.Parse(w)).ToArray());
+            // A public method of a script, called as a UI Button's On Click calls it.
+            else if (scripts.Select(s => (s, m: s.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)))
+                .FirstOrDefault(c => c.m?.GetParameters().Length == words.Length - 1) is var (script, method) && method != null)
+                method.Invoke(script, words.Skip(1).Select(w => (object)int.Parse(w)).ToArray());
             else
             {
                 Console.WriteLine($"Unknown command: {line}");
