@@ -185,6 +185,7 @@ public class Purchase : MonoBehaviour
 
 	public void Prev()
 	{
+		reset_Disctriptions();
 		PlaySound();
 		iapBikeImage.sprite = PlayerShow[PlayerIndex];
 		PlayerIndex--;
@@ -268,6 +269,7 @@ public class Purchase : MonoBehaviour
 		PlayerPrefs.SetInt(PlayerShow[PlayerIndex].name, 1);
 		PlayerPurchased = PlayerPrefs.GetInt(PlayerShow[PlayerIndex].name);
 		BuyCanvas.SetActive(false);
+		BuyButton.SetActive(false);
 		PlayButton.SetActive(true);
 		purchasedImg.SetActive(true);
 		Score_Txt.text = " Free";

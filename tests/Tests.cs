@@ -119,7 +119,7 @@ public class Tests
         Assert.Equal((false, true, "$ 200"), (showroom.BuyCanvas.activeSelf, showroom.BuyButton.activeSelf, showroom.Score_Txt.text));
         showroom.ItemShow();
         showroom.Buy_item();
-        Assert.Equal((0, 1, false, " Free"), (PlayerData.GetCurrency(), PlayerPrefs.GetInt("Vehicle1"), showroom.BuyCanvas.activeSelf, showroom.Score_Txt.text));
+        Assert.Equal((0, 1, false, false, " Free"), (PlayerData.GetCurrency(), PlayerPrefs.GetInt("Vehicle1"), showroom.BuyCanvas.activeSelf, showroom.BuyButton.activeSelf, showroom.Score_Txt.text));
     }
 
     [Fact]
